@@ -1,0 +1,12 @@
+namespace SydaTia.Game
+{
+    public enum EventID
+    {
+        OnCoinsAdd,
+        OnFireAutoUnlock,
+        OnFireManualUnlock,
+        OnAddGroundLv,
+        OnSkinLvlRefresh,
+        OnUsingMowerRefresh,
+    }
+}

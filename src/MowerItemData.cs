@@ -1,0 +1,7 @@
+namespace SydaTia.Game
+{
+    public class MowerItemData
+    {
+        public bool unlock;
+    }
+}

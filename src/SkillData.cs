@@ -1,0 +1,12 @@
+namespace SydaTia.Game
+{
+    public class SkillData
+    {
+        public bool isUnlock;
+
+        public void SetIsOnlock()
+        {
+            isUnlock = true;
+        }
+    }
+}

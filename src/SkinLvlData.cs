@@ -1,0 +1,8 @@
+namespace SydaTia.Game
+{
+    public class SkinLvlData
+    {
+        public int lvl;
+        public bool unlock;
+    }
+}

@@ -1,0 +1,7 @@
+namespace SydaTia.Game
+{
+    public class TDBoxValue
+    {
+        public int multiple;
+    }
+}

@@ -1,0 +1,6 @@
+namespace SydaTia.Game
+{
+    public class TDBoxValueTable : TDTable<TDBoxValue>
+    {
+    }
+}

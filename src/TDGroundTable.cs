@@ -1,0 +1,6 @@
+namespace SydaTia.Game
+{
+    public class TDGroundTable : TDTable<TDGround>
+    {
+    }
+}

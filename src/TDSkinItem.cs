@@ -1,0 +1,8 @@
+namespace SydaTia.Game
+{
+    public class TDSkinItem
+    {
+        public string name;
+        public string icon;
+    }
+}

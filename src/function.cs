@@ -1,0 +1,4 @@
+namespace SydaTia.Game
+{
+    public delegate void function();
+}
