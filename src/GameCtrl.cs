@@ -808,6 +808,7 @@ namespace SydaTia.Game
                     {
                         DataClassHandler<GameData>.data.BoxData.AddFloor();
                         UpGround2Creat(true);
+                        TMonoSingleton<UIMgr>.S.ClosePanelAsUIID(UIID.PrimePanel);
                     });
                 });
             }
