@@ -12,6 +12,8 @@ using UnityEngine.UI;
 const float FrameTime = 1 / 30f;
 
 new GameObject("GameplayMgr").AddComponent<GameplayMgr>();
+// The first frame starts the game, the second runs its first Update.
+Engine.Frame(FrameTime);
 Engine.Frame(FrameTime);
 string line;
 while ((line = Console.ReadLine()) != null)

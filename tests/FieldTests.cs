@@ -59,19 +59,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void WeakTapPowerCutsNothingAndShowsTip()
-        {
-            Data.GroundLv = 2;
-            Start();
-            Ctrl.LawnMower.Init();
-            Tap();
-            Assert.Equal(625, Grass);
-            Assert.Contains("You must upgrade the attribute - 'Tap Power'", Output);
-            Assert.True(Shown("TapPowerTips"));
-            Assert.Equal("Tap Power", Text("TapPowerTips"));
-        }
-
-        [Fact]
         public void CoinsFollowGroundValueSkinAndBoss()
         {
             Start();

@@ -89,13 +89,16 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TapPowerUpgradeHidesTip()
+        public void WeakTapCutsNothingUntilTapPowerUpgradeHidesTip()
         {
             Data.GroundLv = 2;
             Start();
             Ctrl.LawnMower.Init();
             Tap();
+            Assert.Equal(625, Grass);
+            Assert.Contains("[msg] You must upgrade the attribute - 'Tap Power'", Output);
             Assert.True(Shown("TapPowerTips"));
+            Assert.Equal("Tap Power", Text("TapPowerTips"));
             Assert.True(Shown("m_FireManualItem/LockImg"));
             Data.fireManualData.SetUnlock();
             PlayerInfoMgr.AddCoins(new BigInteger(100));
