@@ -57,7 +57,9 @@ while ((line = Console.ReadLine()) != null)
     }
     catch (Exception e)
     {
-        Console.WriteLine("error: " + e);
+        // A mistyped command gets its message; anything else, where it came from.
+        bool typo = e is FormatException || e is ArgumentException || e is IndexOutOfRangeException;
+        Console.WriteLine("error: " + (typo ? e.Message : e.ToString()));
     }
 }
 

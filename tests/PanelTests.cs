@@ -14,11 +14,11 @@ namespace Game.Tests
             Click("m_SkinBtn");
             Assert.NotNull(Panel<GamingSkinPanel>(UIID.GamingSkinPanel));
             Assert.Equal("Tiger", Text("content/m_ObjItemBase/txtName", 1));
-            Assert.Equal("InUse", Text("content/m_ObjItemBase/txtBtnUse", 0));
+            Assert.Equal("InUse", Text("content/m_ObjItemBase/btnUse/txtBtnUse", 0));
             Click("content/m_ObjItemBase/btnUnlock", 1);
             Assert.True(Data.skinData.GetSkinLvlData(1).unlock);
             Assert.Equal(1, Data.skinData.usingId);
-            Assert.Equal("InUse", Text("content/m_ObjItemBase/txtBtnUse", 1));
+            Assert.Equal("InUse", Text("content/m_ObjItemBase/btnUse/txtBtnUse", 1));
             Assert.True(Enabled("content/m_ObjItemBase/btnUse", 0));
             for (int i = 0; i < 10; i++)
                 Click("content/m_ObjItemBase/btnUpgrade", 1);
