@@ -86,8 +86,9 @@ namespace SydaTia.Game
         }
 
         /// <summary>
-        /// Below the ground's strength the tap power cuts nothing. Otherwise the grass cell nearest
-        /// to the weapon and its neighbours are cut and paid, and a box among them is taken.
+        /// Below the ground's strength the tap power cuts nothing. A box nearer to the weapon than
+        /// any grass is taken; otherwise the grass cell nearest to the weapon and its neighbours
+        /// are cut and paid, and a box among them is taken.
         /// </summary>
         private void Shoot()
         {
@@ -103,14 +104,20 @@ namespace SydaTia.Game
                 standing.Add(ctrl.GrassRoot.transform.GetChild(i));
             }
             Vector3 weapon = m_Model.transform.position;
-            Transform nearest = standing.Where(t => t.tag != "Box").OrderBy(t => Vector3.Distance(t.position, weapon)).FirstOrDefault();
+            Transform nearest = standing.OrderBy(t => Vector3.Distance(t.position, weapon)).ThenBy(t => t.tag == "Box").FirstOrDefault();
             if (nearest == null)
             {
                 return;
             }
+            if (nearest.tag == "Box")
+            {
+                ctrl.GetBox();
+                ShowEffect(ctrl.GetTapEffect(), weapon);
+                return;
+            }
             float range = nearest.GetComponent<BoxCollider>().size.x * 1.5f;
             int cells = 0;
-            foreach (Transform t in standing.Where(t => Vector3.Distance(t.localPosition, nearest.localPosition) <= range))
+            foreach (Transform t in standing.Where(t => Vector3.Distance(t.localPosition, nearest.localPosition) <= range).ToList())
             {
                 if (t.tag == "Box")
                 {

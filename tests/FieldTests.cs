@@ -39,7 +39,7 @@ namespace Game.Tests
             Start();
             Tap();
             int cut = 625 - Grass;
-            Assert.InRange(cut, 1, 9);
+            Assert.Equal(9, cut);
             Assert.Equal(cut, Ctrl.DeathGrass.transform.childCount);
             Assert.Equal(new BigInteger(cut), Coins);
             Wait(1);
@@ -176,7 +176,10 @@ namespace Game.Tests
             while (!HasBox())
                 Wait(1);
             Transform box = BoxOnField();
-            Ctrl.GetBox();
+            Wait(1.1f);
+            foreach (Transform cell in Enumerable.Range(0, Grass).Select(i => Ctrl.GrassRoot.transform.GetChild(i)).Where(t => t != box).ToList())
+                Shooter.CutGrass(cell);
+            Tap();
             Wait(0.5f);
             Assert.True(box == null);
             string value = (Ctrl.GetBaseCoin() * (BigInteger)25).ToString();
