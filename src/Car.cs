@@ -33,12 +33,12 @@ namespace SydaTia.Game
         }
 
         /// <summary>
-        /// Stops the mower back at its start.
+        /// Stops the mower back at its start; started again, it drives only the cells still standing.
         /// </summary>
         public void Init()
         {
             m_IsRun = false;
-            m_Step = 0;
+            m_Root = null;
             m_Model.transform.position = m_StartPosition;
         }
 

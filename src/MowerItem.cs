@@ -92,7 +92,7 @@ namespace SydaTia.Game
                 return;
 
             var onusing = (int)param[0] == m_id;
-            CheckUseBtnState(onusing, !onusing);
+            CheckUseBtnState(onusing, !onusing && m_data != null && m_data.unlock);
 
             // Selecting mower 0 clears its lock image and buy button.
             if ((int)param[0] == 0 && m_LockedImg.gameObject.activeSelf)

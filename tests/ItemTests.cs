@@ -127,6 +127,8 @@ namespace Game.Tests
         public void MowerBoughtWithDiamondsThenUsed()
         {
             Start();
+            Data.mowerData.UnlockMower(0);
+            Assert.False(Shown("MowerItem/m_UseBtn", 2));
             Click("MowerItem/m_BuyBtn", 2);
             Assert.Contains("[msg] Not enough diamonds", Output);
             Assert.False(Data.mowerData.GetMowerItemData(1).unlock);

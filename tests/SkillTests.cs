@@ -11,6 +11,8 @@ namespace Game.Tests
         public void Skill001FiresByItselfFor30Seconds()
         {
             Start();
+            TakeMower();
+            int floor = Data.BoxData.GetCurFloor();
             Click("m_Skill001Btn");
             Wait(1);
             Assert.True(Ctrl.MainShooter.IsAuto);
@@ -18,7 +20,12 @@ namespace Game.Tests
             Assert.False(Enabled("m_Skill001Btn"));
             Assert.True(Grass < 615);
             Assert.Equal(1, Data.myAchievementData.GetAchLvData(1).value);
-            Wait(30);
+            while (Grass > 0)
+                Shooter.CutGrass(Ctrl.GrassRoot.transform.GetChild(0));
+            Wait(28);
+            Assert.Equal(floor, Data.BoxData.GetCurFloor());
+            Wait(2);
+            Assert.Equal(floor + 1, Data.BoxData.GetCurFloor());
             Assert.False(Ctrl.MainShooter.IsAuto);
             Assert.Equal("5", Ctrl.GetMainShooterSpeed());
             Assert.True(Enabled("m_Skill001Btn"));
