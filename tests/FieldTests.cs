@@ -177,7 +177,7 @@ namespace Game.Tests
                 Wait(1);
             Transform box = BoxOnField();
             Wait(1.1f);
-            foreach (Transform cell in Enumerable.Range(0, Grass).Select(i => Ctrl.GrassRoot.transform.GetChild(i)).Where(t => t != box).ToList())
+            foreach (Transform cell in Cells().Where(t => t != box).ToList())
                 Shooter.CutGrass(cell);
             Tap();
             Wait(0.5f);
@@ -196,9 +196,11 @@ namespace Game.Tests
 
         private static bool HasBox() => BoxOnField() != null;
 
-        private static Transform BoxOnField()
+        private static Transform BoxOnField() => Cells().FirstOrDefault(t => t.tag == "Box");
+
+        private static System.Collections.Generic.IEnumerable<Transform> Cells()
         {
-            return Enumerable.Range(0, Grass).Select(i => Ctrl.GrassRoot.transform.GetChild(i)).FirstOrDefault(t => t.tag == "Box");
+            return Enumerable.Range(0, Grass).Select(i => Ctrl.GrassRoot.transform.GetChild(i));
         }
     }
 }
