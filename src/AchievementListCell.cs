@@ -30,6 +30,7 @@ namespace SydaTia.Game
 
         private void OnEnable()
         {
+            m_ClickBtn.onClick.RemoveListener(OnAddLevel);
             m_ClickBtn.onClick.AddListener(OnAddLevel);
         }
 

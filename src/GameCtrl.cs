@@ -258,7 +258,7 @@ namespace SydaTia.Game
                 Log.e("PlayerInfoMgr.data.skinData.GetSkinLvlData(PlayerInfoMgr.data.skinData.usingId).lvl == null");
             }
             // SkinAdd is 1 plus 0.1 per skin level; for example, level 3 gives 1.3. CreatGrass
-            // then resets it to 1.
+            // sets it again for each new field.
             SkinAdd = DataClassHandler<GameData>.data.skinData.GetSkinLvlData(DataClassHandler<GameData>.data.skinData.usingId).lvl * 0.1f + 1;
             GrassSkill003Root = new GameObject();
             GrassSkill003Root.name = "GrassSkill003Root";
@@ -936,8 +936,8 @@ namespace SydaTia.Game
 
         public void CreatGrass(bool flag = false)
         {
-            // SkinAdd is reset to 1 on each new field, which drops the skin bonus set in InitMgr.
-            SkinAdd = 1f;
+            // SkinAdd is set again on each new field from the skin in use, as in InitMgr.
+            SkinAdd = DataClassHandler<GameData>.data.skinData.GetSkinLvlData(DataClassHandler<GameData>.data.skinData.usingId).lvl * 0.1f + 1;
             if (GamingPanel != null)
             {
                 GamingPanel.SetAddGold(TDGroundTable.GetData(DataClassHandler<GameData>.data.GetGroundLv()).dsc);
@@ -1330,11 +1330,10 @@ namespace SydaTia.Game
                 AddPer = 2f;
             }, () =>
             {
-                // Skill003EffectInUse is emptied here, at the end of the skill's timer.
-                for (int i = 0; i < Skill003EffectInUse.Count; i++)
+                // Skill003EffectInUse is emptied here, at the end of the skill's timer; each pass
+                // removes the head of the list until none is left.
+                while (Skill003EffectInUse.Count > 0)
                 {
-                    // This always clears index 0 while i climbs and Count shrinks, so each pass
-                    // removes the head of the list.
                     Skill003EffectInUse[0].gameObject.SetActive(false);
                     Skill003EffectInUse.RemoveAt(0);
                 }

@@ -61,18 +61,19 @@ namespace Game.Tests
         [Fact]
         public void CoinsFollowGroundValueSkinAndBoss()
         {
+            Data.skinData.skinLvlDatas[0].lvl = 10;
             Start();
             Ctrl.AddCoin(4);
-            Assert.Equal(new BigInteger(4), Coins);
+            Assert.Equal(new BigInteger(8), Coins);
             Data.grassvalueData.GrassValueLv = 3;
             Ctrl.AddPer = 2;
             Ctrl.AddCoin(4);
-            Assert.Equal(new BigInteger(4 + 4 * 3 * 3), Coins);
+            Assert.Equal(new BigInteger(8 + 4 * 3 * 4), Coins);
             Ctrl.AddPer = 0;
             Ctrl.SkinAdd = 1.4f;
             Ctrl.IsBossLevel = true;
             Ctrl.AddCoin(4);
-            Assert.Equal(new BigInteger(40 + 4 * 3 * 2), Coins);
+            Assert.Equal(new BigInteger(56 + 4 * 3 * 2), Coins);
         }
 
         [Fact]

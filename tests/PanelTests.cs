@@ -68,6 +68,8 @@ namespace Game.Tests
             Assert.NotNull(Panel<AchievementWarnPanel>(UIID.AchievementWarnPanel));
             Click("m_CloseBtn");
             Click("m_AchievementBtn");
+            Find("Cell", 1).SetActive(false);
+            Find("Cell", 1).SetActive(true);
             Click("Cell/m_ClickBtn", 1);
             Click("Cell/m_ClickBtn", 1);
             Assert.Equal(35, Data.GetDiamonNum());

@@ -1,6 +1,7 @@
 using System.Linq;
 using Qarth;
 using SydaTia.Game;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -63,7 +64,11 @@ namespace Game.Tests
             Assert.Equal(31, Ctrl.GrassSkill003RootList.Count(m => m != null && m.activeInHierarchy));
             Tap();
             Assert.Equal(new BigInteger((625 - Grass) * 3), Coins);
+            GameObject[] effects = { new GameObject(), new GameObject(), new GameObject() };
+            Ctrl.Skill003EffectInUse.AddRange(effects);
             Wait(30);
+            Assert.Empty(Ctrl.Skill003EffectInUse);
+            Assert.DoesNotContain(effects, e => e.activeSelf);
             Assert.Equal(0, Ctrl.AddPer);
             Assert.Equal(0f, Data.GetSkill003DurTime());
             Assert.True(Enabled("m_Skill003Btn"));

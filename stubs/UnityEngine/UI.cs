@@ -29,6 +29,11 @@ namespace UnityEngine.UI
                 m_Listeners.Add(listener);
             }
 
+            public void RemoveListener(Action listener)
+            {
+                m_Listeners.Remove(listener);
+            }
+
             public void Invoke()
             {
                 foreach (Action listener in m_Listeners.ToArray())
