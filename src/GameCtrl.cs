@@ -489,6 +489,7 @@ namespace SydaTia.Game
             Floor.transform.localPosition = S;
             Texture FloorTex = UnityExtensions.LoadTextureRes(FloorTexName);
             var mat = new Material(Shader.Find("Standard"));
+            Destroy(mat);
             Floor.transform.GetChild(1).gameObject.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", FloorTex);
             CreatGrass(true);
 
@@ -520,13 +521,12 @@ namespace SydaTia.Game
             CurGrassStrength = TDGroundTable.GetData(DataClassHandler<GameData>.data.GetGroundLv()).strength;
             FloorTexName = TDGroundTable.GetData(DataClassHandler<GameData>.data.GetGroundLv()).ground;
             string GrassName = TDGroundTable.GetData(DataClassHandler<GameData>.data.GetGroundLv()).grassID;
-            // RemoveAt followed by continue skips the element that moves into slot i. Two nulls
-            // next to each other leave one of them in the list.
+            // After RemoveAt, i steps back so the element that moves into slot i is seen next.
             for (int i = 0; i < GrassSkill003RootList.Count; i++)
             {
                 if (GrassSkill003RootList[i] == null)
                 {
-                    GrassSkill003RootList.RemoveAt(i);
+                    GrassSkill003RootList.RemoveAt(i--);
                     continue;
                 }
                 GrassSkill003RootList[i].gameObject.SetActive(false);
@@ -555,6 +555,7 @@ namespace SydaTia.Game
 
             if (FloorMat == null)
                 Log.e("FloorMat == null");
+            Destroy(FloorMat);
 
             Floor.transform.GetChild(1).gameObject.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", FloorTex);
 
@@ -723,6 +724,7 @@ namespace SydaTia.Game
 
             if (FloorMat == null)
                 Log.e("FloorMat == null");
+            Destroy(FloorMat);
 
             Floor.transform.GetChild(1).gameObject.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", FloorTex);
 

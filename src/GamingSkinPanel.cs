@@ -68,7 +68,7 @@ namespace SydaTia.Game
         }
         public override BackKeyCodeResult OnBackKeyDown()
         {
-            OnClickClaim();
+            OnClickClose();
             // The back key is consumed here and not passed to other handlers.
             return BackKeyCodeResult.PROCESS_AND_BLOCK;
         }

@@ -118,6 +118,7 @@ namespace SydaTia.Game
             DataClassHandler<GameData>.data.mowerData.UnlockMower(m_id);
 
             m_BuyBtn.gameObject.SetActive(false);
+            m_LockedImg.gameObject.SetActive(false);
 
             // A newly bought mower is not auto-selected; it only shows the Use button.
             CheckUseBtnState(false, true);

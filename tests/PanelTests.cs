@@ -41,8 +41,8 @@ namespace Game.Tests
             Click("content/m_ObjItemBase/btnUnlock", 1);
             Assert.False(Data.skinData.GetSkinLvlData(1).unlock);
             Engine.Press(KeyCode.Escape);
-            Engine.Frame(1 / 30f);
-            Assert.NotNull(Panel<GamingSkinPanel>(UIID.GamingSkinPanel));
+            Wait(1);
+            Assert.Null(Panel<GamingSkinPanel>(UIID.GamingSkinPanel));
         }
 
         [Fact]

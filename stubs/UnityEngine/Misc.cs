@@ -74,7 +74,7 @@ namespace UnityEngine
         }
     }
 
-    public class Material
+    public class Material : Object
     {
         public Shader shader;
         public Texture mainTexture;
