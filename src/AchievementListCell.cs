@@ -34,9 +34,9 @@ namespace SydaTia.Game
             m_ClickBtn.onClick.AddListener(OnAddLevel);
         }
 
-        public void SetData(int indext)
+        public void SetData(int index)
         {
-            m_id = indext;
+            m_id = index;
             UpdateUI();
         }
 
@@ -76,7 +76,7 @@ namespace SydaTia.Game
         {
             //增加钻石
             //增加lv
-            DataClassHandler<GameData>.data.AddDiamonNum(tdAch.RewardList[myAchLvData.lv]);
+            DataClassHandler<GameData>.data.AddDiamondNum(tdAch.RewardList[myAchLvData.lv]);
             // Must follow the payout above, which reads RewardList at the current lv; raising lv
             // first would pay the next level's reward.
             DataClassHandler<GameData>.data.myAchievementData.AddLv(m_id);

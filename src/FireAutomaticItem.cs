@@ -27,7 +27,7 @@ namespace SydaTia.Game
 
         private void Start()
         {
-            UpgradeBtn.onClick.AddListener(OnGrassAddLv);
+            UpgradeBtn.onClick.AddListener(OnFireAutomaticAddLv);
             m_FreeAdReward.onClick.AddListener(ShowFreeAD);
 
             // Fills the field-level requirement tip once; its visibility is handled by OnIsGround
@@ -61,7 +61,7 @@ namespace SydaTia.Game
             m_cost = new BigInteger(TDAutoStrengthTable.GetData(DataClassHandler<GameData>.data.fireAutomaticData.FireAutoLv).cost);
             UpdateUnlockImg(!DataClassHandler<GameData>.data.fireAutomaticData.IsUnlock);
             UpdateUI();
-            ChangeBntUI();
+            ChangeBtnUI();
             OnIsGround();
         }
 
@@ -87,7 +87,7 @@ namespace SydaTia.Game
                 if (!UpgradeBtn.interactable || m_FreeAdReward.gameObject.activeSelf)
                     return;
 
-                ChangeBntUI();
+                ChangeBtnUI();
             }
         }
 
@@ -95,7 +95,7 @@ namespace SydaTia.Game
         /// Upgrade button handler. Coins are taken and the level raised only when the balance
         /// covers the cost; the UI is refreshed either way.
         /// </summary>
-        void OnGrassAddLv()
+        void OnFireAutomaticAddLv()
         {
             if (OnIsMaxLv())
                 return;
@@ -107,7 +107,7 @@ namespace SydaTia.Game
                 DataClassHandler<GameData>.data.fireAutomaticData.AddFireAutoLv();
             }
             UpdateUI();
-            ChangeBntUI();
+            ChangeBtnUI();
             OnIsGround();
         }
 
@@ -137,11 +137,11 @@ namespace SydaTia.Game
                        m_FreeAdReward.interactable = true;
                        DataClassHandler<GameData>.data.fireAutomaticData.AddFireAutoLv();
                        UpdateUI();
-                       ChangeBntUI();
+                       ChangeBtnUI();
                        OnIsGround();
 
 
-                       DataClassHandler<GameData>.data.AddWatchCont();
+                       DataClassHandler<GameData>.data.AddWatchCount();
                    }
                    else
                    {
@@ -159,7 +159,7 @@ namespace SydaTia.Game
         void OnFireAutoUnlock(int key, params object[] param)
         {
             UpdateUnlockImg(false);
-            ChangeBntUI();
+            ChangeBtnUI();
         }
 
         /// <summary>
@@ -176,7 +176,7 @@ namespace SydaTia.Game
         /// overlay controls that state. When short of coins, the ad offer appears half the time and
         /// only if the ad is ready. Otherwise the upgrade button is disabled.
         /// </summary>
-        void ChangeBntUI()
+        void ChangeBtnUI()
         {
             if (!DataClassHandler<GameData>.data.fireAutomaticData.IsUnlock)
                 return;
@@ -226,8 +226,8 @@ namespace SydaTia.Game
         /// </summary>
         void OnIsGround()
         {
-            int curGrounglv = DataClassHandler<GameData>.data.GetGroundLv();
-            if (curGrounglv < TDAutoStrengthTable.GetData(DataClassHandler<GameData>.data.fireAutomaticData.FireAutoLv).ground)
+            int curGroundLv = DataClassHandler<GameData>.data.GetGroundLv();
+            if (curGroundLv < TDAutoStrengthTable.GetData(DataClassHandler<GameData>.data.fireAutomaticData.FireAutoLv).ground)
             {
                 m_GroundImg.gameObject.SetActive(true);
             }

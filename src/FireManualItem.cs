@@ -27,7 +27,7 @@ namespace SydaTia.Game
 
         private void Start()
         {
-            UpgradeBtn.onClick.AddListener(OnGrassAddLv);
+            UpgradeBtn.onClick.AddListener(OnFireManualAddLv);
             m_FreeAdReward.onClick.AddListener(ShowFreeAD);
 
             m_GroundImg.GetComponentInChildren<Text>().text = TDLanguageTable.Get("UI_Tip1");
@@ -57,7 +57,7 @@ namespace SydaTia.Game
             m_cost = new BigInteger(TDManualStrengthTable.GetData(DataClassHandler<GameData>.data.fireManualData.FireManLv).cost);
             UpdateUnlockImg(!DataClassHandler<GameData>.data.fireManualData.IsUnlock);
             UpdateUI();
-            ChangeBntUI();
+            ChangeBtnUI();
             OnIsGround();
         }
 
@@ -82,7 +82,7 @@ namespace SydaTia.Game
                 if (!UpgradeBtn.interactable || m_FreeAdReward.gameObject.activeSelf)
                     return;
 
-                ChangeBntUI();
+                ChangeBtnUI();
             }
         }
 
@@ -90,7 +90,7 @@ namespace SydaTia.Game
         /// Coins are taken and the level raised only when affordable. The UI is refreshed either
         /// way.
         /// </summary>
-        void OnGrassAddLv()
+        void OnFireManualAddLv()
         {
             if (OnIsMaxLv())
                 return;
@@ -102,7 +102,7 @@ namespace SydaTia.Game
                 DataClassHandler<GameData>.data.fireManualData.AddFireManLv();
             }
             UpdateUI();
-            ChangeBntUI();
+            ChangeBtnUI();
             OnIsGround();
 
             // Lets the game controller pick up the new tap power. The callback can be unset, hence
@@ -137,11 +137,11 @@ namespace SydaTia.Game
                        m_FreeAdReward.interactable = true;
                        DataClassHandler<GameData>.data.fireManualData.AddFireManLv();
                        UpdateUI();
-                       ChangeBntUI();
+                       ChangeBtnUI();
                        OnIsGround();
 
 
-                       DataClassHandler<GameData>.data.AddWatchCont();
+                       DataClassHandler<GameData>.data.AddWatchCount();
                    }
                    else
                    {
@@ -159,7 +159,7 @@ namespace SydaTia.Game
         void OnFireManualUnlock(int key, params object[] param)
         {
             UpdateUnlockImg(false);
-            ChangeBntUI();
+            ChangeBtnUI();
         }
 
         /// <summary>
@@ -176,7 +176,7 @@ namespace SydaTia.Game
         /// 0 or 1, plus ad readiness, to decide between the free-ad offer and a disabled upgrade
         /// button.
         /// </summary>
-        void ChangeBntUI()
+        void ChangeBtnUI()
         {
             if (!DataClassHandler<GameData>.data.fireManualData.IsUnlock)
                 return;
@@ -226,8 +226,8 @@ namespace SydaTia.Game
         /// </summary>
         void OnIsGround()
         {
-            int curGrounglv = DataClassHandler<GameData>.data.GetGroundLv();
-            if (curGrounglv < TDManualStrengthTable.GetData(DataClassHandler<GameData>.data.fireManualData.FireManLv).ground)
+            int curGroundLv = DataClassHandler<GameData>.data.GetGroundLv();
+            if (curGroundLv < TDManualStrengthTable.GetData(DataClassHandler<GameData>.data.fireManualData.FireManLv).ground)
             {
                 m_GroundImg.gameObject.SetActive(true);
             }

@@ -150,7 +150,7 @@ namespace SydaTia.Game
 
         private ProcessFunction Skill003PF;
 
-        private Ray Skll002ray;
+        private Ray Skill002Ray;
 
         private bool isSkill003;
 
@@ -402,7 +402,7 @@ namespace SydaTia.Game
             return retObj;
         }
 
-        public bool IsOverEightPerCent()
+        public bool IsOverEightyPerCent()
         {
             bool ret = false;
 
@@ -453,17 +453,17 @@ namespace SydaTia.Game
 
         public BigInteger GetBaseCoin()
         {
-            BigInteger baseValue = new BigInteger((TDGroundTable.GetData(DataClassHandler<GameData>.data.GetGroundLv()).baseValue));
+            BigInteger baseValue = new BigInteger(TDGroundTable.GetData(DataClassHandler<GameData>.data.GetGroundLv()).baseValue);
 
-            BigInteger grassLv = new BigInteger((TDValueTable.GetData(DataClassHandler<GameData>.data.grassvalueData.GrassValueLv).value));
+            BigInteger grassValue = new BigInteger(TDValueTable.GetData(DataClassHandler<GameData>.data.grassvalueData.GrassValueLv).value);
             
-            BigInteger strenghLlv = new BigInteger((long)(TDAutoStrengthTable.GetData(DataClassHandler<GameData>.data.fireAutomaticData.FireAutoLv).strength));
+            BigInteger autoStrength = new BigInteger(TDAutoStrengthTable.GetData(DataClassHandler<GameData>.data.fireAutomaticData.FireAutoLv).strength);
 
-            BigInteger baseStrengthg = new BigInteger((long)(TDGroundTable.GetData(DataClassHandler<GameData>.data.GetGroundLv()).strength));
+            BigInteger groundStrength = new BigInteger(TDGroundTable.GetData(DataClassHandler<GameData>.data.GetGroundLv()).strength);
 
             // Integer division comes last, so the result is truncated only once. For example, 10 *
             // 3 * 40 / 100 gives 12. A ground strength of 0 would throw a divide-by-zero.
-            return baseValue * grassLv * strenghLlv / baseStrengthg;
+            return baseValue * grassValue * autoStrength / groundStrength;
         }
 
         /// <summary>
@@ -546,12 +546,12 @@ namespace SydaTia.Game
             if (FloorTex == null)
                 Log.e("FloorTex == null");
 
-            var StandrardShader = Shader.Find("Standard");
+            var StandardShader = Shader.Find("Standard");
 
-            if (StandrardShader == null)
+            if (StandardShader == null)
                 Log.e("standard == null");
 
-            var FloorMat = new Material(StandrardShader);
+            var FloorMat = new Material(StandardShader);
 
             if (FloorMat == null)
                 Log.e("FloorMat == null");
@@ -715,12 +715,12 @@ namespace SydaTia.Game
             if (FloorTex == null)
                 Log.e("FloorTex == null");
 
-            var StandrardShader = Shader.Find("Standard");
+            var StandardShader = Shader.Find("Standard");
 
-            if (StandrardShader == null)
+            if (StandardShader == null)
                 Log.e("standard == null");
 
-            var FloorMat = new Material(StandrardShader);
+            var FloorMat = new Material(StandardShader);
 
             if (FloorMat == null)
                 Log.e("FloorMat == null");
@@ -949,9 +949,9 @@ namespace SydaTia.Game
             {
                 // The first mission of the first ground unlocks all three skills and the first
                 // attribute.
-                DataClassHandler<GameData>.data.GetSkillDataList()[2].SetIsOnlock(); 
-                DataClassHandler<GameData>.data.GetSkillDataList()[1].SetIsOnlock();
-                DataClassHandler<GameData>.data.GetSkillDataList()[0].SetIsOnlock();
+                DataClassHandler<GameData>.data.GetSkillDataList()[2].SetIsUnlock(); 
+                DataClassHandler<GameData>.data.GetSkillDataList()[1].SetIsUnlock();
+                DataClassHandler<GameData>.data.GetSkillDataList()[0].SetIsUnlock();
                 DataClassHandler<GameData>.data.GetAttributeDataList()[0].SetIsUnlock();
             }
             MainShooter.InitAutoShooter();
@@ -1193,11 +1193,11 @@ namespace SydaTia.Game
                         UnityEngine.Vector3 LazerRotation1 = UnityEngine.Vector3.Lerp(new Vector3(0, -Rotation * dir, 0), new Vector3(0, Rotation * dir, 0), i);
                         Lazer.transform.localRotation = Quaternion.Euler(LazerRotation);
                         Lazer1.transform.localRotation = Quaternion.Euler(LazerRotation1);
-                        Skll002ray = new UnityEngine.Ray(Lazer1.transform.position, Lazer1.transform.GetChild(0).transform.position);
+                        Skill002Ray = new UnityEngine.Ray(Lazer1.transform.position, Lazer1.transform.GetChild(0).transform.position);
                         RaycastHit[] hits;
                         // The ray only hits the Grass and Box layers, up to 20 units. Every hit is
                         // paid out and removed in the same frame.
-                        hits = Physics.RaycastAll(Skll002ray, 20.0f, 1 << LayerMask.NameToLayer("Grass") | 1 << LayerMask.NameToLayer("Box"));
+                        hits = Physics.RaycastAll(Skill002Ray, 20.0f, 1 << LayerMask.NameToLayer("Grass") | 1 << LayerMask.NameToLayer("Box"));
                         for (int k = 0; k < hits.Length; k++)
                         {
                             if (hits[k].collider.tag == "Box")

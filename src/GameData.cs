@@ -39,12 +39,12 @@ namespace SydaTia.Game
         private List<SkillData> m_SkillDataList = new List<SkillData> { new SkillData(), new SkillData(), new SkillData() };
         private List<AttributeData> m_AttributeDataList = new List<AttributeData> { new AttributeData(), new AttributeData(), new AttributeData() };
 
-        public int GetDiamonNum()
+        public int GetDiamondNum()
         {
             return m_Diamonds;
         }
 
-        public void AddDiamonNum(int num)
+        public void AddDiamondNum(int num)
         {
             m_Diamonds += num;
         }
@@ -97,7 +97,7 @@ namespace SydaTia.Game
             TMonoSingleton<GameCtrl>.S.ChangeFloor(GroundLv);
         }
 
-        public void AddWatchCont()
+        public void AddWatchCount()
         {
             m_WatchCount++;
         }

@@ -46,7 +46,7 @@ namespace SydaTia.Game
         {
             m_cost = new BigInteger(TDValueTable.GetData(DataClassHandler<GameData>.data.grassvalueData.GrassValueLv).cost);
             UpdateUI();
-            ChangeBntUI();
+            ChangeBtnUI();
             OnIsGround();
         }
 
@@ -70,7 +70,7 @@ namespace SydaTia.Game
                 if (!UpgradeBtn.interactable || m_FreeAdReward.gameObject.activeSelf)
                     return;
 
-                ChangeBntUI();
+                ChangeBtnUI();
             }
         }
 
@@ -90,7 +90,7 @@ namespace SydaTia.Game
                 DataClassHandler<GameData>.data.grassvalueData.AddGrassValueLv();
             }
             UpdateUI();
-            ChangeBntUI();
+            ChangeBtnUI();
             OnIsGround();
         }
 
@@ -119,10 +119,10 @@ namespace SydaTia.Game
                        m_FreeAdReward.interactable = true;
                        DataClassHandler<GameData>.data.grassvalueData.AddGrassValueLv();
                        UpdateUI();
-                       ChangeBntUI();
+                       ChangeBtnUI();
                        OnIsGround();
 
-                       DataClassHandler<GameData>.data.AddWatchCont();
+                       DataClassHandler<GameData>.data.AddWatchCount();
                    }
                    else
                    {
@@ -138,7 +138,7 @@ namespace SydaTia.Game
         /// Unlike the other panels, the ad offer here depends on the auto-mower being unlocked.
         /// Before that, being short of coins always just disables the button.
         /// </summary>
-        void ChangeBntUI()
+        void ChangeBtnUI()
         {
             m_cost = new BigInteger(TDValueTable.GetData(DataClassHandler<GameData>.data.grassvalueData.GrassValueLv).cost);
             if (m_cost > PlayerInfoMgr.playerCoins)
@@ -190,8 +190,8 @@ namespace SydaTia.Game
 
         void OnIsGround()
         {
-            int curGrounglv = DataClassHandler<GameData>.data.GetGroundLv();
-            if (curGrounglv < TDValueTable.GetData(DataClassHandler<GameData>.data.grassvalueData.GrassValueLv).ground)
+            int curGroundLv = DataClassHandler<GameData>.data.GetGroundLv();
+            if (curGroundLv < TDValueTable.GetData(DataClassHandler<GameData>.data.grassvalueData.GrassValueLv).ground)
             {
                 m_GroundImg.gameObject.SetActive(true);
             }

@@ -108,13 +108,13 @@ namespace SydaTia.Game
         /// </summary>
         void OnClickBuy()
         {
-            if (DataClassHandler<GameData>.data.GetDiamonNum() < m_tddata.unlockCost)
+            if (DataClassHandler<GameData>.data.GetDiamondNum() < m_tddata.unlockCost)
             {
                 TSingleton<FloatMessage>.S.ShowMsg(TDLanguageTable.Get("ShortDiamonds"));
                 return;
             }
 
-            DataClassHandler<GameData>.data.AddDiamonNum(-m_tddata.unlockCost);
+            DataClassHandler<GameData>.data.AddDiamondNum(-m_tddata.unlockCost);
             DataClassHandler<GameData>.data.mowerData.UnlockMower(m_id);
 
             m_BuyBtn.gameObject.SetActive(false);

@@ -52,7 +52,7 @@ namespace SydaTia.Game
         {
             GameCtrl ctrl = TMonoSingleton<GameCtrl>.S;
             m_CoinText.text = StringHelper.FormatBigMoney(PlayerInfoMgr.playerCoins);
-            m_DiamondText.text = DataClassHandler<GameData>.data.GetDiamonNum().ToString();
+            m_DiamondText.text = DataClassHandler<GameData>.data.GetDiamondNum().ToString();
             // A running skill can't be started again until it ends.
             m_Skill001Btn.interactable = ctrl.Skill1 == 0;
             m_Skill002Btn.interactable = ctrl.Skill2 == 0 && !ctrl.SkillExcute;

@@ -4,7 +4,7 @@ namespace SydaTia.Game
     {
         public bool isUnlock;
 
-        public void SetIsOnlock()
+        public void SetIsUnlock()
         {
             isUnlock = true;
         }

@@ -71,9 +71,9 @@ namespace Game.Tests
             Assert.Equal("5", Ctrl.GetMainShooterSpeed());
             Assert.True(Ctrl.IsBoom(101));
             Assert.False(Ctrl.IsBoom(1));
-            Assert.True(Ctrl.IsOverEightPerCent());
+            Assert.True(Ctrl.IsOverEightyPerCent());
             Wait(12);
-            Assert.False(Ctrl.IsOverEightPerCent());
+            Assert.False(Ctrl.IsOverEightyPerCent());
         }
     }
 }

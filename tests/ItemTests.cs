@@ -132,9 +132,9 @@ namespace Game.Tests
             Click("MowerItem/m_BuyBtn", 2);
             Assert.Contains("[msg] Not enough diamonds", Output);
             Assert.False(Data.mowerData.GetMowerItemData(1).unlock);
-            Data.AddDiamonNum(60);
+            Data.AddDiamondNum(60);
             Click("MowerItem/m_BuyBtn", 2);
-            Assert.Equal(10, Data.GetDiamonNum());
+            Assert.Equal(10, Data.GetDiamondNum());
             Assert.True(Data.mowerData.GetMowerItemData(1).unlock);
             Assert.False(Shown("MowerItem/m_BuyBtn", 2));
             Click("MowerItem/m_UseBtn", 2);

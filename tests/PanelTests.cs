@@ -60,7 +60,7 @@ namespace Game.Tests
             Assert.Equal("10/10", Text("Cell/m_SliderText", 1));
             Assert.False(Enabled("Cell/m_ClickBtn", 2));
             Click("Cell/m_ClickBtn", 1);
-            Assert.Equal(5, Data.GetDiamonNum());
+            Assert.Equal(5, Data.GetDiamondNum());
             Assert.Equal("Clear 30 fields", Text("Cell/m_TitleText", 1));
             Assert.False(Enabled("Cell/m_ClickBtn", 1));
             for (int i = 0; i < 50; i++)
@@ -72,7 +72,7 @@ namespace Game.Tests
             Find("Cell", 1).SetActive(true);
             Click("Cell/m_ClickBtn", 1);
             Click("Cell/m_ClickBtn", 1);
-            Assert.Equal(35, Data.GetDiamonNum());
+            Assert.Equal(35, Data.GetDiamondNum());
             Assert.Equal("Max", Text("Cell/m_DiamondText", 1));
             Assert.Equal("Max/Max", Text("Cell/m_SliderText", 1));
             Assert.False(Enabled("Cell/m_ClickBtn", 1));
