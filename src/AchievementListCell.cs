@@ -60,7 +60,7 @@ namespace SydaTia.Game
             }
             // Claimable once progress reaches the current level's requirement, e.g. value 15
             // against requirement 15.
-            m_ClickBtn.interactable = myAchLvData.value >= tdAch.RequirementList[myAchLvData.lv] ? true : false;
+            m_ClickBtn.interactable = myAchLvData.value >= tdAch.RequirementList[myAchLvData.lv];
             m_ItemBg.sprite = myAchLvData.value >= tdAch.RequirementList[myAchLvData.lv] ? GameExtensions.FindSprite(GameplayMgr.S.MainLoader, "MyAchievementAtlasSpritesData", "ui_achievement_itemtrue") : GameExtensions.FindSprite(GameplayMgr.S.MainLoader, "MyAchievementAtlasSpritesData", "ui_achievement_itemfalse");
             m_TitleText.text = string.Format(TDLanguageTable.Get("Achivement_" + (m_id + 1)), tdAch.RequirementList[myAchLvData.lv]);
             m_SliderText.text = $"{myAchLvData.value}/{tdAch.RequirementList[myAchLvData.lv]}";

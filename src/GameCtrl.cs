@@ -266,8 +266,7 @@ namespace SydaTia.Game
             // getter only creates a new object when none is free.
             for (int i = 0; i < 35; i++)
             {
-                GameObject obj = null;
-                obj = UnityExtensions.LoadRes("Skill003GrassEffect");
+                GameObject obj = UnityExtensions.LoadRes("Skill003GrassEffect");
                 GrassSkill003RootList.Add(obj);
                 obj.transform.SetParent(GrassSkill003Root.transform);
                 obj.transform.localPosition = Vector3.zero;
@@ -291,40 +290,35 @@ namespace SydaTia.Game
             TapEffectRoot.name = "TapEffectRoot";
             for (int i = 0; i < 50; i++)
             {
-                GameObject ShowEffect = null;
-                ShowEffect = UnityEngine.Object.Instantiate(Resources.Load("CoinShow")) as GameObject;
+                GameObject ShowEffect = UnityEngine.Object.Instantiate(Resources.Load("CoinShow")) as GameObject;
                 CoinShowEffectList.Add(ShowEffect);
                 ShowEffect.transform.SetParent(CoinShowEffectRoot.transform);
                 ShowEffect.transform.localPosition = Vector3.zero;
                 ShowEffect.transform.localRotation = Quaternion.Euler(Vector3.zero);
                 ShowEffect.SetActive(false);
 
-                GameObject GrassEffect = null;
-                GrassEffect = UnityExtensions.LoadRes("EffectRoot");
+                GameObject GrassEffect = UnityExtensions.LoadRes("EffectRoot");
                 GrassEffectList.Add(GrassEffect);
                 GrassEffect.transform.SetParent(GrassEffectRoot.transform);
                 GrassEffect.transform.localPosition = Vector3.zero;
                 GrassEffect.transform.localRotation = Quaternion.Euler(Vector3.zero);
                 GrassEffect.SetActive(false);
 
-                GameObject HiteffectObj = null;
-                HiteffectObj = UnityExtensions.LoadRes("HitCrit");
+                GameObject HiteffectObj = UnityExtensions.LoadRes("HitCrit");
                 HitEffectList.Add(HiteffectObj);
                 HiteffectObj.transform.SetParent(HitEffectRoot.transform);
                 HiteffectObj.transform.localPosition = Vector3.zero;
                 HiteffectObj.transform.localRotation = Quaternion.Euler(Vector3.zero);
                 HiteffectObj.SetActive(false);
 
-                GameObject CoinEffect = null;
-                CoinEffect = UnityExtensions.LoadRes("Coin2");
+                GameObject CoinEffect = UnityExtensions.LoadRes("Coin2");
                 CoinEffectList.Add(CoinEffect);
                 CoinEffect.transform.SetParent(CoinEffectRoot.transform);
                 CoinEffect.transform.localPosition = Vector3.zero;
                 CoinEffect.transform.localRotation = Quaternion.Euler(Vector3.zero);
                 CoinEffect.SetActive(false);
 
-                GameObject TapEffect = null;
-                TapEffect = UnityExtensions.LoadRes("TapEffect");
+                GameObject TapEffect = UnityExtensions.LoadRes("TapEffect");
                 TapEffectList.Add(TapEffect);
                 TapEffect.transform.SetParent(TapEffectRoot.transform);
                 TapEffect.transform.localPosition = Vector3.zero;
@@ -336,10 +330,7 @@ namespace SydaTia.Game
 
         public string GetMainShooterSpeed()
         {
-            string speed = null;
-            speed = MainShooter.ShootSpeed.ToString();
-
-            return speed;
+            return MainShooter.ShootSpeed.ToString();
         }
 
         public GameObject GetGrassEffect()
@@ -493,7 +484,7 @@ namespace SydaTia.Game
             Floor.transform.GetChild(1).gameObject.GetComponent<Renderer>().materials[0].SetTexture("_MainTex", FloorTex);
             CreatGrass(true);
 
-            ProcessFunction PF = new ProcessFunction(0.0f, 0.0f, 1.0f, 1.0f, (a) =>
+            new ProcessFunction(0.0f, 0.0f, 1.0f, 1.0f, (a) =>
             {
                 Floor.transform.localPosition = Vector3.Lerp(S, E, a);
             }, () =>
@@ -529,7 +520,7 @@ namespace SydaTia.Game
                     GrassSkill003RootList.RemoveAt(i--);
                     continue;
                 }
-                GrassSkill003RootList[i].gameObject.SetActive(false);
+                GrassSkill003RootList[i].SetActive(false);
                 GrassSkill003RootList[i].transform.SetParent(GrassSkill003Root.transform);
             }
             DestroyObj(Floor);
@@ -561,7 +552,7 @@ namespace SydaTia.Game
 
             CreatGrass(true);
 
-            ProcessFunction PF = new ProcessFunction(0.0f, 0.0f, 1.0f, 1.0f, (a) =>
+            new ProcessFunction(0.0f, 0.0f, 1.0f, 1.0f, (a) =>
             {
                 Floor.transform.localPosition = Vector3.Lerp(S, E, a);
             }, () =>
@@ -637,7 +628,7 @@ namespace SydaTia.Game
             Vector3 E = new Vector3(-1.43f, 4.75f, -9.49f);
             Vector3 SS = BoxModel.transform.localScale;
             Vector3 EE = new Vector3(0.22f, 0.23f, 0.22f);
-            ProcessFunction PF = new ProcessFunction(0.0f, 0.0f, 1.0f, 0.3f, (a) =>
+            new ProcessFunction(0.0f, 0.0f, 1.0f, 0.3f, (a) =>
             {
                 if (BoxModel != null)
                 {
@@ -730,7 +721,7 @@ namespace SydaTia.Game
 
             CreatGrass(true);
 
-            ProcessFunction PF = new ProcessFunction(0.0f, 0.0f, 1.0f, 1.0f, (a) =>
+            new ProcessFunction(0.0f, 0.0f, 1.0f, 1.0f, (a) =>
             {
                 Floor.transform.localPosition = Vector3.Lerp(S, E, a);
             }, () =>
@@ -1016,8 +1007,7 @@ namespace SydaTia.Game
                 for (int j = 0; j < 25; j++)
                 {
                     Idx++;
-                    GameObject obj = null;
-                    obj = UnityExtensions.LoadRes(GrassModelID);
+                    GameObject obj = UnityExtensions.LoadRes(GrassModelID);
                     // On boss fields, or while skill-three time is left, every 20th cell gets a
                     // marker, for 31 in total. This only happens when flag is true.
                     if ((IsBossLevel && Idx % 20 == 0 && flag)||(DataClassHandler<GameData>.data.GetSkill003DurTime() > 0 && Idx % 20 == 0 && flag))
@@ -1045,7 +1035,7 @@ namespace SydaTia.Game
             MainShooter.ChangeWeapen(ID);
             GameObject Effect = UnityExtensions.LoadRes("Skill");
             Effect.transform.position = MainShooter.m_Model.transform.position;
-            ProcessFunction pf = new ProcessFunction(1.0f, () =>
+            new ProcessFunction(1.0f, () =>
                  {
                      DestroyObj(Effect);
                  });
@@ -1080,7 +1070,7 @@ namespace SydaTia.Game
                 CoinEffect.transform.position = transform.position + Vector3.up * 0.5f;
                 CoinEffect.transform.SetParent(null);
                 CoinEffect.SetActive(true);
-                ProcessFunction PF = new ProcessFunction(1.0f, () =>
+                new ProcessFunction(1.0f, () =>
                 {
                     CoinEffect.transform.SetParent(TMonoSingleton<GameCtrl>.S.CoinEffectRoot.transform);
                     CoinEffect.SetActive(false);
@@ -1221,7 +1211,7 @@ namespace SydaTia.Game
                                     Effect.transform.position = S;
                                     Effect.transform.SetParent(null);
                                     UnityEngine.Vector3 E = new Vector3(-0.38f, 5.82f, -7.55f);
-                                    ProcessFunction pf = new ProcessFunction(0.0f, 0.0f, 1.0f, 1f, (f) =>
+                                    new ProcessFunction(0.0f, 0.0f, 1.0f, 1f, (f) =>
                                     {
                                         Effect.transform.position = UnityEngine.Vector3.Lerp(S, E, f);
                                     }, () =>
@@ -1241,7 +1231,7 @@ namespace SydaTia.Game
                                     Effect.SetActive(true);
                                     Effect.transform.position = hits[k].transform.position + Vector3.up * 0.5f;
                                     Effect.transform.SetParent(null);
-                                    ProcessFunction pf = new ProcessFunction(1.0f, () =>
+                                    new ProcessFunction(1.0f, () =>
                                        {
                                            Effect.transform.SetParent(GrassEffectRoot.transform);
                                            for (int j = 0; j < Effect.transform.childCount; j++)
@@ -1336,7 +1326,7 @@ namespace SydaTia.Game
                 // removes the head of the list until none is left.
                 while (Skill003EffectInUse.Count > 0)
                 {
-                    Skill003EffectInUse[0].gameObject.SetActive(false);
+                    Skill003EffectInUse[0].SetActive(false);
                     Skill003EffectInUse.RemoveAt(0);
                 }
                 Skill3 = 0;
